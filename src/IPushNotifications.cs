@@ -1,0 +1,10 @@
+namespace FENTARO.StudentApp
+{
+    public interface IPushNotifications
+    {
+        /// <summary>
+        /// Registration is left to each platform.
+        /// </summary>
+        void RegisterForPushNotifications();
+    }
+}

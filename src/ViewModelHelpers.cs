@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace FENTARO.StudentApp
+{
+	internal class ViewModelHelpers
+	{
+		
+	}
+}

@@ -91,11 +91,15 @@ namespace FENTARO.StudentApp
                     // through the Azure service.
                     if (Settings.AuthAsCustom)
                     {
-                        await APIService.Instance.UnregisterStudentForPush(App.Instance.CurrentStudent);
+                        var unregister = APIService.Instance.UnregisterStudentForPush(App.Instance.CurrentStudent);
+                        unregister.Start();
+                        await unregister;
                     }
                     else
                     {
-                        await AzureService.Instance.UnregisterStudentForPush(App.Instance.CurrentStudent);
+                        var unregister = AzureService.Instance.UnregisterStudentForPush(App.Instance.CurrentStudent);
+                        unregister.Start();
+                        await unregister;
                     }
 
                     // The setting is flipped only after the call succeeds. If it throws, the

@@ -74,7 +74,7 @@ namespace FENTARO.StudentApp
             // student.
             switch (Settings.AuthPreference)
             {
-                case (int)AuthPreferenceEnum.SSO:
+                case (int)AuthPreference.MyFacebook:
                     Settings.AuthAsSocial = true;
                     break;
                 default:

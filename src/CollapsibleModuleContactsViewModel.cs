@@ -1,6 +1,3 @@
-using FENTARO.StudentApp.Model;
-using FENTARO.StudentApp.Services;
-using FENTARO.StudentApp.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -50,7 +47,7 @@ namespace FENTARO.StudentApp
                 // list and also shows a toast.
                 if(this.Details.Count == 0)
                 {
-                    ("There are no contacts to show you, please pull down on a list to refresh.").ToToast(ViewModel.Notifications.ToastNotificationType.Info);
+                    ("There are no contacts to show you, please pull down on a list to refresh.").ToToast(ToastNotificationType.Info);
                 }
 
                 IsBusy = false;

@@ -5,10 +5,8 @@ using Xamarin.Forms.Xaml;
 using FENTARO.StudentApp.Models;
 using System.Net.Http;
 using Plugin.Settings;
-using FENTARO.StudentApp.Helper;
 using Microsoft.WindowsAzure.MobileServices;
 using Microsoft.WindowsAzure.MobileServices.Sync;
-using FENTARO.StudentApp.Data;
 
 namespace FENTARO.StudentApp
 {

@@ -1,6 +1,3 @@
-using FENTARO.StudentApp.Model;
-using FENTARO.StudentApp.Services;
-using FENTARO.StudentApp.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -448,7 +445,7 @@ namespace FENTARO.StudentApp
 
                 if (Results.Count == 0)
                 {
-                    ("There are no results to show you, please pull down on a list to refresh.").ToToast(ViewModel.Notifications.ToastNotificationType.Info);
+                    ("There are no results to show you, please pull down on a list to refresh.").ToToast(ToastNotificationType.Info);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using FENTARO.StudentApp.Common;
 
 namespace FENTARO.StudentApp
 {

@@ -1,4 +1,3 @@
-using FENTARO.StudentApp.Common;
 using Xamarin.Forms;
 
 namespace FENTARO.StudentApp

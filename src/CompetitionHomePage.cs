@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Input;
 
-using FENTARO.StudentApp.Common;
 using Xamarin.Forms;
 
 using FENTARO.StudentApp.Models;
-using FENTARO.StudentApp.QuestionFunctions;
 
 namespace FENTARO.StudentApp
 {

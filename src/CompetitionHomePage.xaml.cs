@@ -1,8 +1,6 @@
-using FENTARO.StudentApp.Common;
 using Xamarin.Forms;
 
 using FENTARO.StudentApp.Models;
-using FENTARO.StudentApp.QuestionFunctions;
 
 namespace FENTARO.StudentApp
 {

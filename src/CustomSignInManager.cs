@@ -7,11 +7,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Text;
-using Student = FENTARO.StudentApp.Common.Models.Student;
+using Student = FENTARO.StudentApp.Student;
 using Microsoft.WindowsAzure.MobileServices;
 using System.Linq;
 using Xamarin.Forms;
-using FENTARO.StudentApp.Common.Codes;
 
 namespace FENTARO.StudentApp
 {

@@ -1,5 +1,4 @@
 using FENTARO.StudentApp;
-using FENTARO.StudentApp.Common.Codes;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,11 +69,11 @@ namespace FENTARO.StudentApp
 				if (_httpClient.DefaultRequestHeaders.Contains("X-ZUMO-AUTH"))
 					_httpClient.DefaultRequestHeaders.Remove("X-ZUMO-AUTH");
 				
-				if (!string.IsNullOrEmpty(FENTARO.StudentApp.Common.Codes.Settings.AzureAuthToken))
-					_httpClient.DefaultRequestHeaders.Add("X-ZUMO-AUTH", FENTARO.StudentApp.Common.Codes.Settings.AzureAuthToken);
+				if (!string.IsNullOrEmpty(Settings.AzureAuthToken))
+					_httpClient.DefaultRequestHeaders.Add("X-ZUMO-AUTH", Settings.AzureAuthToken);
 				
 				var result = await _httpClient.GetAsync(string.Format("{0}/api/v1/{1}", 
-				                                                      FENTARO.StudentApp.Common.Codes.Keys.AzureDomain,
+				                                                      Keys.AzureDomain,
 				                                                      Identifier));
 				result.EnsureSuccessStatusCode();
 

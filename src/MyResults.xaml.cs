@@ -5,7 +5,6 @@ namespace FENTARO.StudentApp
     using System.Linq;
     using System.Threading.Tasks;
     using Xamarin.Forms;
-    using FENTARO.StudentApp.Viewmodel;
     using System.Collections.ObjectModel;
 
     public partial class MyResults : MyResultsXaml

@@ -1,5 +1,4 @@
 using System;
-using FENTARO.StudentApp.DomainModel;
 using System.Net.Http;
 
 namespace FENTARO.StudentApp

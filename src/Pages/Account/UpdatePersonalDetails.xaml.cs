@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.WindowsAzure.MobileServices;
-using FENTARO.StudentApp.Model;
 using FENTARO.StudentApp.Helpers;
 
 namespace FENTARO.StudentApp.Pages.Account

@@ -1,0 +1,7 @@
+namespace FENTARO.StudentApp
+{
+    public static class Messages
+    {
+        public const string ExceptionOccurred = "ExceptionOccurred";
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Azure Mobile Apps client's online table and table queries (== and && filters only).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.WindowsAzure.MobileServices.Sync;
+
+namespace Microsoft.WindowsAzure.MobileServices
+{
+	public interface IMobileServiceTable<T>
+	{
+		IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate);
+	}
+
+	public interface IMobileServiceTableQuery<T>
+	{
+		IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate);
+		Task<List<T>> ToListAsync();
+	}
+
+	// A query on the server table (client set) or on the local copy of a sync table (local set).
+	internal class MobileServiceTableQuery<T> : IMobileServiceTable<T>, IMobileServiceTableQuery<T>
+	{
+		readonly MobileServiceClient client;
+		readonly IMobileServiceSyncTable<T> local;
+		readonly List<Expression<Func<T, bool>>> predicates;
+
+		public MobileServiceTableQuery(MobileServiceClient client, IMobileServiceSyncTable<T> local, List<Expression<Func<T, bool>>> predicates = null)
+		{
+			this.client = client;
+			this.local = local;
+			this.predicates = predicates ?? new List<Expression<Func<T, bool>>>();
+		}
+
+		public IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate) =>
+			new MobileServiceTableQuery<T>(client, local, predicates.Concat(new[] { predicate }).ToList());
+
+		public async Task<List<T>> ToListAsync()
+		{
+			if (local != null)
+			{
+				var tests = predicates.Select(p => p.Compile()).ToList();
+				return (await local.ToEnumerableAsync().ConfigureAwait(false)).Where(i => tests.All(t => t(i))).ToList();
+			}
+			var query = predicates.Count == 0 ? null : new Dictionary<string, string> { ["$filter"] = Filter() };
+			var rows = await client.SendAsync(HttpMethod.Get, MobileServiceClient.Url(client.MobileAppUri, "tables/" + typeof(T).Name, query), null).ConfigureAwait(false);
+			return rows?.ToObject<List<T>>() ?? new List<T>();
+		}
+
+		internal string Filter() => string.Join(" and ", predicates.Select(p => Term(p.Body)));
+
+		static string Term(Expression e)
+		{
+			if (e.NodeType == ExpressionType.AndAlso)
+				return Term(((BinaryExpression)e).Left) + " and " + Term(((BinaryExpression)e).Right);
+			if (e.NodeType == ExpressionType.Equal)
+			{
+				var left = Strip(((BinaryExpression)e).Left);
+				var right = Strip(((BinaryExpression)e).Right);
+				if (!IsColumn(left))
+					(left, right) = (right, left);
+				if (IsColumn(left))
+				{
+					var member = ((MemberExpression)left).Member;
+					var column = Json.Contract(member.DeclaringType).Properties.FirstOrDefault(p => p.UnderlyingName == member.Name)?.PropertyName ?? member.Name;
+					return "(" + column + " eq " + Literal(Expression.Lambda(right).Compile().DynamicInvoke()) + ")";
+				}
+			}
+			throw new NotSupportedException("Only a.Column == value joined by && can be sent to the server: " + e);
+		}
+
+		static Expression Strip(Expression e) => e.NodeType == ExpressionType.Convert ? Strip(((UnaryExpression)e).Operand) : e;
+
+		static bool IsColumn(Expression e) => e is MemberExpression m && m.Expression is ParameterExpression;
+
+		static string Literal(object value)
+		{
+			switch (value)
+			{
+				case null: return "null";
+				case string s: return "'" + s.Replace("'", "''") + "'";
+				case bool b: return b ? "true" : "false";
+				case Enum n: return Convert.ToInt64(n).ToString(CultureInfo.InvariantCulture);
+				default: return Convert.ToString(value, CultureInfo.InvariantCulture);
+			}
+		}
+	}
+}

@@ -282,7 +282,7 @@ namespace Phone
                     var shownText = en.IsPassword ? new string('*', (en.Text ?? "").Length) : en.Text;
                     if (string.IsNullOrEmpty(shownText) && !string.IsNullOrEmpty(en.Placeholder) && Name(en, en.Placeholder) != en.Placeholder) shownText = "(" + en.Placeholder + ")";
                     lines.Add(ind + Name(en, en.Placeholder) + (en.IsPassword ? " (password)" : "") + ": " + shownText + off);
-                    _fields.Add(new Field { View = en, Names = new[] { en.StyleId, en.Placeholder } });
+                    _fields.Add(new Field { View = en, Names = new[] { en.StyleId, en.Placeholder, Name(en, en.Placeholder) } });
                     break;
                 case Editor ed:
                     lines.Add(ind + Name(ed, ed.Placeholder) + ": " + ed.Text + off);

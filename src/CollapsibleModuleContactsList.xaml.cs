@@ -79,9 +79,10 @@ namespace FENTARO.StudentApp
 			// same group and either one toggles it. The cast assumes only header buttons raise
 			// this handler.
 			Grouping<string, ModuleContact> g = (Grouping<string, ModuleContact>)((Button)sender).CommandParameter;
-			// ItemsSource is replaced with whatever ToggleDisplay returns, so the list redraws
-			// with that group's contacts shown or hidden.
-			list.ItemsSource = LocalViewModel.ToggleDisplay(g.Key);
+			// ToggleDisplay rebuilds Display, and the list's binding to Display redraws it with that
+			// group's contacts shown or hidden. Setting ItemsSource here would drop that binding, so
+			// a later pull would no longer reach the list.
+			LocalViewModel.ToggleDisplay(g.Key);
 		}
 
 		#region Size Fixing Methods

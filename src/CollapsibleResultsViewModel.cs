@@ -360,6 +360,7 @@ namespace FENTARO.StudentApp
             // marking loop, so results marked read here still appear in UnreadResults for this
             // load.
             UnreadResults.Details = new ObservableCollection<Result>(Results.Where(r => r.ReadDate == null));
+            SetPropertyChanged(nameof(UnreadResultsText));
             
             foreach(var r in UnreadResults.Details)
             {
@@ -412,7 +413,8 @@ namespace FENTARO.StudentApp
             // Distinct keeps the first-seen order of Results. Years become strings here so they
             // fit the same string lists as the other filters.
             Qualifications = new ObservableCollection<string>(Results.Select(r => r.Qualification).Distinct());
-            AssessmentTypes = new ObservableCollection<string>(Results.Select(r => r.AssessmentCode).Distinct());
+            // The type is the text after the first underscore, as UpdateSearchResults matches it.
+            AssessmentTypes = new ObservableCollection<string>(Results.Select(r => r.AssessmentCode.Substring(r.AssessmentCode.IndexOf('_') + 1)).Distinct());
             Modules = new ObservableCollection<string>(Results.Select(r => r.ModuleCode).Distinct());
             Years = new ObservableCollection<string>(Results.Select(r => r.Year.ToString()).Distinct());
             

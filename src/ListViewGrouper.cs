@@ -115,7 +115,7 @@ namespace FENTARO.StudentApp
             }
 			
 			KeyPropertyName = keyPropName;
-			Ordering = Ordering;
+			Ordering = ordering;
             ExpandByDefault = expandByDefault;
             Details = new ObservableCollection<T> ();
             Groups = new ObservableCollection<Grouping<string, T>>();

@@ -33,6 +33,7 @@ namespace FENTARO.StudentApp
 			pkYear.SelectedIndexChanged += updateFilters;
 			pkModule.SelectedIndexChanged += updateFilters;
 			pkAssCode.SelectedIndexChanged += updateFilters;
+			ViewModel.FilteredResults.CollectionChanged += FilteredResults_CollectionChanged;
 
 			await EnsureUserAuthenticated();
 			// Results load only after authentication completes; the returned task is not awaited.
@@ -53,6 +54,16 @@ namespace FENTARO.StudentApp
 		{
 			// Unselected pickers pass null for their filter.
 			ViewModel.ApplyMultipleFilters((string)pkQualification.SelectedItem, (string)pkModule.SelectedItem, (string)pkYear.SelectedItem,(string)pkAssCode.SelectedItem);
+		}
+
+		/// <summary>
+		/// Shows the filtered results below the filters whenever a load or a filter changes them.
+		/// </summary>
+		void FilteredResults_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			slResults.Children.Clear();
+			foreach (var qualification in ViewModel.FilteredResults)
+				slResults.Children.Add(new QualificationContainer() { Qualification = qualification });
 		}
 
 		void BtnFilter_Clicked(object sender, EventArgs e)

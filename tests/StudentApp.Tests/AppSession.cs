@@ -24,6 +24,10 @@ namespace StudentApp.Tests
         public const string Guest = "casey.guest@example.com";
         public const string GuestPassword = "Guest#2026";
 
+        // The backend runs in this process beside the app, whose calls block pool threads (.Result):
+        // without spare threads the pool starves and the app's answers come seconds late.
+        static AppSession() => ThreadPool.SetMinThreads(16, 16);
+
         public static string SampleData => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-data.json"));
 
         /// <summary>

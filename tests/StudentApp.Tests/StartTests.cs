@@ -1,7 +1,13 @@
+using System.Text.Json.Nodes;
+using FENTARO.StudentApp;
+
 namespace StudentApp.Tests
 {
     public class StartTests
     {
+        static readonly string[] MenuTitles = { "Home", "My Account", "Campus Locator", "My Results", "Module Contacts", "Competitions", "Apply Now!", "Digital Courses", "Free Software!", "Prirorix Radio" };
+        const string Roadblock = "only available to authenticated";
+
         [Fact]
         public async Task App_opens_on_home_with_its_menu_and_back_at_the_root_closes_it()
         {
@@ -11,7 +17,7 @@ namespace StudentApp.Tests
             Assert.Contains("(image: splashlocator.png) <tap>", home);
 
             var menu = session.Send("menu");
-            foreach (var title in new[] { "Home", "My Account", "Campus Locator", "My Results", "Module Contacts", "Competitions", "Apply Now!", "Digital Courses", "Free Software!", "Prirorix Radio" })
+            foreach (var title in MenuTitles)
                 Assert.Contains(title, menu);
 
             session.Send("tap My Account", "tap Prirorix account");
@@ -19,6 +25,44 @@ namespace StudentApp.Tests
             Assert.Contains("== My Account ==", session.Send("back"));
             Assert.Contains("APP CLOSED", session.Send("back"));
             Assert.True(session.Phone.Closed);
+        }
+
+        [Fact]
+        public async Task Each_menu_item_opens_its_page_and_results_and_contacts_wait_for_a_registered_college_student()
+        {
+            await using var session = await AppSession.StartAsync();
+
+            foreach (var title in MenuTitles)
+            {
+                var page = session.OpenMenuItem(title);
+                Assert.Contains("== " + title + " ==", page);
+                Assert.Equal(title == "My Results" || title == "Module Contacts", page.Contains(Roadblock));
+                Assert.DoesNotContain("ERROR", page);
+            }
+
+            session.SignInAsCollegeStudent();
+            Assert.Contains("20240001", session.OpenMenuItem("My Results"));
+            var contacts = session.OpenMenuItem("Module Contacts");
+            Assert.Contains("== Module Contacts ==", contacts);
+            Assert.DoesNotContain(Roadblock, contacts);
+        }
+
+        [Theory]
+        [InlineData(5, "== Campus Locator ==", "# [+] | [Gauteng]")]
+        [InlineData(10, "== My Results ==", Roadblock)]
+        public async Task The_backends_featured_menu_item_opens_at_start_and_the_app_settings_are_stored(int featured, string title, string shown)
+        {
+            var data = JsonNode.Parse(AppSession.SampleData);
+            data["appSettings"] = new JsonObject { ["MEEnabled"] = true, ["FeaturedItem"] = featured };
+            await using var session = await AppSession.StartAsync(data.ToJsonString());
+
+            var screen = session.Phone.Screen();
+            for (var i = 0; i < 10 && !screen.Contains(title); i++)
+                screen = session.Send("show");   // the settings may come in after the phone has settled
+            Assert.Contains(title, screen);
+            Assert.Contains(shown, screen);
+            Assert.True(Settings.MEEnabled);
+            Assert.Equal(featured, Settings.FeaturedMenuItem);
         }
     }
 }

@@ -430,7 +430,7 @@ namespace Phone
         {
             var (name, text) = SplitName(arg);
             var field = (Element)FindField<Entry>(name) ?? FindField<Editor>(name);
-            if (field is Entry en) en.Text = text;
+            if (field is Entry en) { en.Text = text; en.SendCompleted(); } // typed, then the keyboard's return key
             else if (field is Editor ed) ed.Text = text;
             else Event("NOT FOUND: type " + name);
         }

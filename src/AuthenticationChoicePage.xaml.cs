@@ -37,6 +37,7 @@ namespace FENTARO.StudentApp
             this.btnAuthenticateWithCustom.Clicked += BtnAuthenticateWithCustom_Clicked;
 
             this.btnUpgradeWithMyPrirorix.Clicked += BtnUpgradeWithMyPrirorix_Clicked;
+            this.btnSettings.Clicked += async (sender, e) => await this.Navigation.PushAsync(new SettingsPage());
             this.btnLogOut.Clicked +=  async (sender, e) => {
                 try
                 {

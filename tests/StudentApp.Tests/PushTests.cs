@@ -1,0 +1,97 @@
+using System.Text.Json.Nodes;
+using FENTARO.StudentApp;
+
+namespace StudentApp.Tests
+{
+    public class PushTests
+    {
+        /// <summary>The backend prints the pushes it would send ("PUSH to ...") on its standard output.</summary>
+        static string BackendOutput(Action run)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(output));
+            try { run(); }
+            finally { Console.SetOut(console); }
+            return output.ToString();
+        }
+
+        static Task<string> SendTestPush(AppSession session, string studentId) =>
+            new HttpClient().GetStringAsync(session.BackendUrl + "notification/sendTestPushNotification?studentId=" + studentId);
+
+        /// <summary>The backend's data with the student's push registration from an earlier launch.</summary>
+        static string DataWithRegistration(string studentId)
+        {
+            var data = JsonNode.Parse(AppSession.SampleData);
+            data["tables"]["Student"].AsArray().First(s => (string)s["id"] == studentId)["NotificationRegistrationId"] = "reg-" + studentId;
+            data["registrations"] = new JsonArray(new JsonObject { ["id"] = "reg-" + studentId, ["StuId"] = studentId, ["Handle"] = "phone-old" });
+            return data.ToJsonString();
+        }
+
+        [Theory]
+        [InlineData(false, "[s3, All]")]
+        [InlineData(true, "[s1, All, studentno:20240001]")]
+        public async Task Enabling_push_registers_the_device_with_the_students_tags_and_the_backend_sends_the_test_push(bool college, string tags)
+        {
+            await using var session = await AppSession.StartAsync();
+            string screen = null;
+            var output = BackendOutput(() =>
+            {
+                if (college)
+                {
+                    session.SignInAsCollegeStudent();
+                    screen = session.Send("menu", "tap My Account", "toggle btnEnablePush");
+                }
+                else
+                    screen = session.Send("menu", "tap My Account", "tap Prirorix account", "type tbUsername " + AppSession.Guest,
+                        "type tbPassword " + AppSession.GuestPassword, "tap Sign in", "tap Enable push");
+            });
+
+            Assert.Contains($"PUSH to Android {Settings.DeviceToken} {tags}: Test notification", output);
+            Assert.True(Settings.EnablePushNotifications);
+            Assert.Contains(college ? "btnEnablePush: on" : "== Prirorix City Campus ==", screen);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task Disabling_push_unregisters_the_students_registration_and_a_failing_call_keeps_the_setting(bool college)
+        {
+            var student = college ? "s1" : "s3";
+            await using var session = await AppSession.StartAsync(DataWithRegistration(student));
+            if (college) session.SignInAsCollegeStudent(); else session.SignInAsGuest();
+            Settings.EnablePushNotifications = true; // turned on at an earlier launch
+            session.OpenMenuItem("My Account");
+
+            await session.Backend.StopAsync();
+            session.Send("toggle btnEnablePush");
+            Assert.True(Settings.EnablePushNotifications);
+
+            // The switch moved although the setting did not; toggling again retries the unregister.
+            await session.RestartBackendAsync();
+            session.Send("toggle btnEnablePush");
+            Assert.False(Settings.EnablePushNotifications);
+            Assert.Equal("\"0 sent\"", await SendTestPush(session, student));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task Hub_registration_sends_nothing_without_an_id_or_a_device_token_and_faults_without_a_student(bool azure)
+        {
+            await using var session = await AppSession.StartAsync(startPhone: false);
+            Task Register(Student s)
+            {
+                var task = azure ? AzureService.Instance.UpdateStudentNotificationHubRegistration(s, true, true)
+                                 : APIService.Instance.UpdateStudentNotificationHubRegistration(s, true, true);
+                task.Start();
+                return task;
+            }
+
+            await Register(new Student { Id = "s1" });
+            await Register(new Student { DeviceToken = "phone-test" });
+            Assert.Equal("\"0 sent\"", await SendTestPush(session, "s1"));
+            await Assert.ThrowsAsync<ArgumentNullException>(() => Register(null));
+        }
+    }
+}

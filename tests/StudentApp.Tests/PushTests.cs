@@ -48,7 +48,7 @@ namespace StudentApp.Tests
             });
 
             Assert.Contains($"PUSH to Android {Settings.DeviceToken} {tags}: Test notification", output);
-            Assert.True(Settings.EnablePushNotifications);
+            Assert.True(Settings.EnablePushNotifications && Settings.RegistrationComplete);
             Assert.Contains(college ? "btnEnablePush: on" : "== Prirorix City Campus ==", screen);
         }
 

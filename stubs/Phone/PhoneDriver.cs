@@ -41,6 +41,7 @@ namespace Phone
             HttpWatch.Install();
             d._q.OnError = e => { d.Event("ERROR: " + e.GetType().Name + ": " + e.Message); Console.Error.WriteLine(e); };
             d._q.AfterWork = d.SyncPages;
+            d._q.WaitingForUser = () => d.TopDialog() != null || d._app?.MainPage?.Navigation.ModalStack.Count > 0;
 
             var backend = backendUrl ?? Environment.GetEnvironmentVariable("STUDENTAPP_BACKEND");
             if (!string.IsNullOrEmpty(backend))

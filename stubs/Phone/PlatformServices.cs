@@ -21,14 +21,18 @@ namespace Phone
     {
         readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
         int _httpInFlight;
+        int _handlersRunning;
         public Action AfterWork = () => { };
+        /// <summary>True while the app waits for the user (an alert, the sign-in prompt or a modal page).</summary>
+        public Func<bool> WaitingForUser = () => false;
         public Thread Thread { get; private set; }
         public Action<Exception> OnError = e => { };
 
         public void Post(Action a) => _work.Add(a);
         public bool IsMainThread => Thread.CurrentThread == Thread;
 
-        /// <summary>Runs queued work until nothing is queued and no HTTP request is in flight for <paramref name="quiet"/>, at most <paramref name="limit"/>.</summary>
+        /// <summary>Runs queued work until nothing is queued, no HTTP request is in flight and no event handler of the app is
+        /// still running (unless it waits for the user; at most 5 s without work) for <paramref name="quiet"/>, at most <paramref name="limit"/>.</summary>
         public void Pump(TimeSpan quiet, TimeSpan limit)
         {
             Thread = Thread.CurrentThread;
@@ -42,7 +46,7 @@ namespace Phone
                 {
                     if (_work.TryTake(out var a, 20)) { Run(a); idle.Restart(); continue; }
                     if (Volatile.Read(ref _httpInFlight) > 0) idle.Restart();
-                    else if (idle.Elapsed >= quiet) break;
+                    else if (idle.Elapsed >= quiet && (Volatile.Read(ref _handlersRunning) == 0 || WaitingForUser() || idle.Elapsed >= TimeSpan.FromSeconds(5))) break;
                 }
             }
             finally { SynchronizationContext.SetSynchronizationContext(old); }
@@ -58,6 +62,8 @@ namespace Phone
 
         internal void HttpStarted() => Interlocked.Increment(ref _httpInFlight);
         internal void HttpStopped() => Interlocked.Decrement(ref _httpInFlight);
+        internal void HandlerStarted() => Interlocked.Increment(ref _handlersRunning);
+        internal void HandlerStopped() => Interlocked.Decrement(ref _handlersRunning);
     }
 
     /// <summary>Async continuations of the app come back to the main thread, as on a phone.</summary>
@@ -76,6 +82,9 @@ namespace Phone
             }
         }
         public override SynchronizationContext CreateCopy() => new MainContext(_q);
+        // async void methods (the app's event handlers) report their start and end here
+        public override void OperationStarted() => _q.HandlerStarted();
+        public override void OperationCompleted() => _q.HandlerStopped();
     }
 
     /// <summary>Counts HTTP requests in flight in this process (the app's calls to the backend), so a screen waits for their answers.</summary>

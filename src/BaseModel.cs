@@ -21,6 +21,26 @@ namespace FENTARO.StudentApp
     }
 
     /// <summary>
+    /// A sync row a list lets the user select; the row shows its actions while selected.
+    /// </summary>
+    public class SelectableModel : BaseModel, INotifyPropertyChanged
+    {
+        bool selected;
+        [JsonIgnore]
+        public bool isSelected
+        {
+            get { return selected; }
+            set
+            {
+                selected = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(isSelected)));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+    }
+
+    /// <summary>
     /// A row of the app's own SQLite file. Id is the server's id, LocalId the row's key here.
     /// </summary>
     public class LocalDBBaseModel : INotifyPropertyChanged

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Microsoft.WindowsAzure.MobileServices;
 using FENTARO.StudentApp.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -21,7 +22,16 @@ namespace FENTARO.StudentApp
         /// </summary>
         public static uint AnimationSpeed = 250;
 
-        public Student CurrentStudent { get; set; }
+        Student currentStudent;
+        public Student CurrentStudent
+        {
+            get => currentStudent;
+            set
+            {
+                currentStudent = value;
+                OnPropertyChanged();
+            }
+        }
 
         /// <summary>
         /// How HomePage handles Back: default handling and 'handled' while the detail stack can go
@@ -52,6 +62,35 @@ namespace FENTARO.StudentApp
             var updateSettings = APIService.Instance.UpdateAppSettings();
             updateSettings.ContinueWith(t => Device.BeginInvokeOnMainThread(OpenFeaturedMenuItem));
             updateSettings.Start();
+
+            RestoreSignIn();
+        }
+
+        /// <summary>
+        /// Brings back a stored college or Facebook sign-in: the client's user and, once the
+        /// backend answers, the current student. With the backend down the student stays unknown.
+        /// </summary>
+        async void RestoreSignIn()
+        {
+            if (string.IsNullOrEmpty(Settings.AzureUserId) || string.IsNullOrEmpty(Settings.AzureAuthToken))
+            {
+                return;
+            }
+
+            AzureService.Instance.Client.CurrentUser = new MobileServiceUser(Settings.AzureUserId)
+            {
+                MobileServiceAuthenticationToken = Settings.AzureAuthToken
+            };
+
+            try
+            {
+                var findStudent = AzureService.Instance.StudentManager.GetStudentsByAuthenticationId(Settings.AzureUserId);
+                findStudent.Start();
+                CurrentStudent = await findStudent;
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>

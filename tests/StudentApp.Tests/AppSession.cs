@@ -39,8 +39,7 @@ namespace StudentApp.Tests
             var session = new AppSession();
             Environment.SetEnvironmentVariable("STUDENTAPP_DATA", session.DataFolder);
             CrossConnectivity.Current.IsConnected = true;
-            foreach (var singleton in new[] { typeof(AzureService), typeof(APIService) })
-                singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ResetServices();
 
             var dataFile = Path.Combine(session.DataFolder, "backend-data.json");
             File.WriteAllText(dataFile, data ?? SampleData);
@@ -50,6 +49,21 @@ namespace StudentApp.Tests
             if (startPhone)
                 session.Phone = PhoneDriver.Start(session.BackendUrl);
             return session;
+        }
+
+        static void ResetServices()
+        {
+            foreach (var singleton in new[] { typeof(AzureService), typeof(APIService) })
+                singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>
+        /// Starts the app again on the same data folder, as a user does after closing it.
+        /// </summary>
+        public void Relaunch()
+        {
+            ResetServices();
+            Phone = PhoneDriver.Start(BackendUrl);
         }
 
         async Task StartBackendAsync(string dataFile, string url)

@@ -74,6 +74,18 @@ namespace StudentApp.Tests
             Assert.Equal("\"0 sent\"", await SendTestPush(session, student));
         }
 
+        [Fact]
+        public async Task After_a_relaunch_the_stored_college_sign_in_gives_the_profile_strip_and_the_push_registration()
+        {
+            await using var session = await AppSession.StartAsync();
+            session.SignInAsCollegeStudent();
+            session.Relaunch();
+            Assert.Contains("Alex\nSample\n20240001", session.OpenMenuItem("My Results"));
+
+            session.Send("menu", "tap My Account", "toggle btnEnablePush");
+            Assert.Equal("\"1 sent\"", await SendTestPush(session, "s1"));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

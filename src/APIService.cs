@@ -6,6 +6,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Microsoft.WindowsAzure.MobileServices.SQLiteStore;
 using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using System.Net.Http;
 using System.Text;
@@ -153,6 +154,7 @@ namespace FENTARO.StudentApp
 
 					reg.EnsureSuccessStatusCode();
 					var responseContent = reg.Content.ReadAsStringAsync().Result;
+					student.NotificationRegistrationId = (string)JObject.Parse(responseContent)["id"];
 				}
 
 				// Reached only after the registration succeeded, since EnsureSuccessStatusCode

@@ -150,6 +150,7 @@ namespace FENTARO.StudentApp
 
 					reg.EnsureSuccessStatusCode();
 					var responseContent = reg.Content.ReadAsStringAsync().Result;
+					student.NotificationRegistrationId = (string)JObject.Parse(responseContent)["id"];
 				}
 
 				// Reached only after a successful registration.

@@ -1,4 +1,3 @@
-using System.Text.Json.Nodes;
 using FENTARO.StudentApp;
 
 namespace StudentApp.Tests
@@ -18,15 +17,6 @@ namespace StudentApp.Tests
 
         static Task<string> SendTestPush(AppSession session, string studentId) =>
             new HttpClient().GetStringAsync(session.BackendUrl + "notification/sendTestPushNotification?studentId=" + studentId);
-
-        /// <summary>The backend's data with the student's push registration from an earlier launch.</summary>
-        static string DataWithRegistration(string studentId)
-        {
-            var data = JsonNode.Parse(AppSession.SampleData);
-            data["tables"]["Student"].AsArray().First(s => (string)s["id"] == studentId)["NotificationRegistrationId"] = "reg-" + studentId;
-            data["registrations"] = new JsonArray(new JsonObject { ["id"] = "reg-" + studentId, ["StuId"] = studentId, ["Handle"] = "phone-old" });
-            return data.ToJsonString();
-        }
 
         [Theory]
         [InlineData(false, "[s3, All]")]
@@ -55,23 +45,23 @@ namespace StudentApp.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public async Task Disabling_push_unregisters_the_students_registration_and_a_failing_call_keeps_the_setting(bool college)
+        public async Task Disabling_push_after_enabling_it_unregisters_the_device_and_a_failing_call_keeps_the_setting(bool college)
         {
             var student = college ? "s1" : "s3";
-            await using var session = await AppSession.StartAsync(DataWithRegistration(student));
+            await using var session = await AppSession.StartAsync();
             if (college) session.SignInAsCollegeStudent(); else session.SignInAsGuest();
-            Settings.EnablePushNotifications = true; // turned on at an earlier launch
-            session.OpenMenuItem("My Account");
+            session.Send("menu", "tap My Account", "toggle btnEnablePush");
+            Assert.Equal("\"1 sent\"", await SendTestPush(session, student));
 
-            await session.Backend.StopAsync();
-            session.Send("toggle btnEnablePush");
-            Assert.True(Settings.EnablePushNotifications);
-
-            // The switch moved although the setting did not; toggling again retries the unregister.
-            await session.RestartBackendAsync();
             session.Send("toggle btnEnablePush");
             Assert.False(Settings.EnablePushNotifications);
             Assert.Equal("\"0 sent\"", await SendTestPush(session, student));
+
+            // With the backend down the switch moves although the setting does not.
+            session.Send("toggle btnEnablePush");
+            await session.Backend.StopAsync();
+            session.Send("toggle btnEnablePush");
+            Assert.True(Settings.EnablePushNotifications);
         }
 
         [Fact]

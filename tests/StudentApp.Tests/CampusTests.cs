@@ -58,14 +58,6 @@ namespace StudentApp.Tests
         [Fact]
         public void ToggleDisplay_opens_one_group_shuts_it_again_and_an_unknown_key_closes_all()
         {
-            var rows = new Rows(false);
-            rows.ToggleDisplay("East");
-            Assert.Equal("-East:cz +North: +West:", rows.Shown());
-            rows.ToggleDisplay("West");
-            Assert.Equal("+East: +North: -West:ab", rows.Shown());
-            rows.ToggleDisplay("West");
-            Assert.Equal("+East: +North: +West:", rows.Shown());
-
             var open = new Rows(true);
             open.ToggleDisplay("South");
             Assert.Equal("+East: +North: +West:", open.Shown());

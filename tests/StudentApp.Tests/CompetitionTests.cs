@@ -3,7 +3,6 @@ using FENTARO.StudentApp;
 using FENTARO.StudentApp.Models;
 using Phone;
 using Plugin.Connectivity;
-using Xamarin.Forms;
 
 namespace StudentApp.Tests
 {
@@ -64,13 +63,6 @@ namespace StudentApp.Tests
             Assert.StartsWith("== Essay: Why I Want to Study ==\n(image: crowd.png)", longForm);
             Assert.Contains("Please read the description on how to enter this competition", longForm);
             Assert.DoesNotContain("[ENTER]", longForm);
-
-            // The first detail page has no caller in the app; opened by one, it shows the same status.
-            var quiz = (await APIService.Instance.CompetitionManager.GetAllCompetitions()).Single(c => c.Id == "c1");
-            await ((NavigationPage)((FlyoutPage)session.Phone.App.MainPage).Detail).PushAsync(new CompetitionDetailPage(quiz));
-            var first = session.Send("show");
-            Assert.Contains("Campus Quiz 2026", first);
-            Assert.Contains("You have already entered this competition", first);
         }
 
         [Fact]

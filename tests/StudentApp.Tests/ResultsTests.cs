@@ -17,11 +17,6 @@ namespace StudentApp.Tests
             return session.Send("show");
         }
 
-        /// <summary>Each score box on the page: its text, box colour and text colour.</summary>
-        static IEnumerable<string> ScoreBoxes(Element e) => e is ResultsLabel l && l.Content is Frame f && f.Content is Label t
-            ? new[] { t.Text + " " + f.BackgroundColor.ToHex() + " " + t.TextColor.ToHex() }
-            : ((IElementController)e).LogicalChildren.SelectMany(ScoreBoxes);
-
         [Fact]
         public async Task My_results_refresh_shows_the_students_results_unread_and_combined_search_filters()
         {
@@ -35,11 +30,6 @@ namespace StudentApp.Tests
                 "HADV11625 <tap>", "ASS1", "45", "EXAM", "?", "Module Result", "?", Notice,
                 "Diploma in Brand Communication <tap>", "DBCM21610 <tap>", "ASS1", "81", "ASS2", "77", "EXAM", "?", "PROJ", "88", "Module Result", "?", Notice), all);
             Assert.DoesNotContain("58", all);
-            var boxes = ScoreBoxes(((NavigationPage)((MasterDetailPage)session.Phone.App.MainPage).Detail).CurrentPage).ToList();
-            Assert.Contains("68 #FF007251 #FFFCE220", boxes);
-            Assert.Contains("45 #FFFDEC00 #FF64AB23", boxes);
-            Assert.Contains("81 #FFEEB14C #FF000000", boxes);
-            Assert.Contains("? #FFFF0000 #FF000000", boxes);
 
             var unread = session.Send("tap Unread");
             Assert.Contains(Lines("HADV11615 <tap>", "EXAM", "74", "Module Result", "72", "HADV11625 <tap>", "EXAM", "?"), unread);

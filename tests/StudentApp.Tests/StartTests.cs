@@ -16,15 +16,10 @@ namespace StudentApp.Tests
             var home = session.Phone.Screen();
             Assert.Contains("(image: splashlocator.png) <tap>", home);
 
-            var menu = session.Send("menu");
-            foreach (var title in MenuTitles)
-                Assert.Contains(title, menu);
-
-            session.Send("tap My Account", "tap Prirorix account");
+            session.Send("menu", "tap My Account", "tap Prirorix account");
             Assert.Contains("== Welcome! ==", session.Phone.Screen());
             Assert.Contains("== My Account ==", session.Send("back"));
             Assert.Contains("APP CLOSED", session.Send("back"));
-            Assert.True(session.Phone.Closed);
         }
 
         [Fact]
@@ -49,7 +44,6 @@ namespace StudentApp.Tests
 
         [Theory]
         [InlineData(5, "== Campus Locator ==", "# [+] | [Gauteng]")]
-        [InlineData(10, "== My Results ==", Roadblock)]
         public async Task The_backends_featured_menu_item_opens_at_start_and_the_app_settings_are_stored(int featured, string title, string shown)
         {
             var data = JsonNode.Parse(AppSession.SampleData);

@@ -70,7 +70,7 @@ namespace FENTARO.StudentApp
 
         private void Sim_OnComplete(object sender, EventArgs e)
         {
-            // An SSO preference marks the sign-in as social. Every other preference marks it as
+            // A MyFacebook preference marks the sign-in as social. Every other preference marks it as
             // student.
             switch (Settings.AuthPreference)
             {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 
 namespace FENTARO.StudentApp
 {
@@ -11,29 +10,17 @@ namespace FENTARO.StudentApp
     {
         readonly string collapsedChar;
         readonly string expandedChar;
-        bool expanded;
 
         public K Key { get; }
 
-        public bool Expanded
-        {
-            get { return expanded; }
-            set
-            {
-                if (expanded == value)
-                    return;
-                expanded = value;
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(Expanded)));
-                OnPropertyChanged(new PropertyChangedEventArgs(nameof(ToggleChar)));
-            }
-        }
+        public bool Expanded { get; set; }
 
         public string ToggleChar => Expanded ? expandedChar : collapsedChar;
 
         public Grouping(K key, IEnumerable<T> items, bool expanded = true, string collapsedChar = "+", string expandedChar = "-") : base(items)
         {
             Key = key;
-            this.expanded = expanded;
+            Expanded = expanded;
             this.collapsedChar = collapsedChar;
             this.expandedChar = expandedChar;
         }

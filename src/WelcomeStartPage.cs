@@ -26,10 +26,7 @@ namespace FENTARO.StudentApp
                 await ViewModel.Authenticate();
 
                 if (Settings.AuthAsStudent || Settings.AuthAsSocial)
-                {
-                    await buttonStack.FadeTo(0, App.AnimationSpeed, Easing.SinIn);
                     await MoveToNextPage();
-                }
             };
         }
 
@@ -37,15 +34,6 @@ namespace FENTARO.StudentApp
         {
             await Navigation.PushAsync(new EnablePushPage());
             Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count - 2]);
-        }
-
-        protected override async void OnLoaded()
-        {
-            base.OnLoaded();
-
-            await Task.Delay(App.DelaySpeed);
-
-            await buttonStack.ScaleTo(1, App.AnimationSpeed, Easing.SinIn);
         }
     }
 

@@ -38,13 +38,15 @@ namespace FENTARO.StudentApp
 
         public Task<bool> EnsureUserAuthenticated() => PageAuthentication.EnsureUserAuthenticated(this);
 
-        public Task LogoutUser() => PageAuthentication.LogoutUser();
+        public async Task LogoutUser()
+        {
+            await new AuthenticationViewModel().LogOut(true);
+            MenuItems.UpdateMenuItems();
+        }
     }
 
     public class BaseTabbedContentPage<T> : TabbedPage where T : BaseViewModel, new()
     {
-        bool loaded;
-
         public T ViewModel { get; } = new T();
 
         public BaseTabbedContentPage()
@@ -56,23 +58,7 @@ namespace FENTARO.StudentApp
         {
         }
 
-        protected virtual void OnLoaded()
-        {
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            if (!loaded)
-            {
-                loaded = true;
-                OnLoaded();
-            }
-        }
-
         public Task<bool> EnsureUserAuthenticated() => PageAuthentication.EnsureUserAuthenticated(this);
-
-        public Task LogoutUser() => PageAuthentication.LogoutUser();
     }
 
     /// <summary>
@@ -114,12 +100,6 @@ namespace FENTARO.StudentApp
 
             await new AuthenticationViewModel().Authenticate();
             return client.CurrentUser != null;
-        }
-
-        public static async Task LogoutUser()
-        {
-            await new AuthenticationViewModel().LogOut(true);
-            MenuItems.UpdateMenuItems();
         }
     }
 }

@@ -61,9 +61,9 @@ namespace StudentApp.Tests
             session.SignInAsCollegeStudent();
 
             Assert.Contains("Alex\nSample\n20240001\nYou have 5 unread results.", Open(session, () => new CollapsibleResultsNavigation()));
-            Assert.Contains(Lines("# [-] | [Diploma in Brand Communication]", "  - DBCM21610 | DBCM21610_ASS1 | 81", "  - DBCM21610 | DBCM21610_EXAM | 63",
+            Assert.Contains(Lines("# [-] | [Diploma in Brand Communication]", "  - DBCM21610 | DBCM21610_ASS1 | 81", "  - DBCM21610 | DBCM21610_EXAM | ?",
                 "  - DBCM21610 | DBCM21610_PROJ | 88", "# [-] | [Higher Certificate in Advertising]", "  - HADV11615 | HADV11615_EXAM | 74",
-                "  - HADV11625 | HADV11625_EXAM | 52"), session.Send("tap Unread"));
+                "  - HADV11625 | HADV11625_EXAM | ?"), session.Send("tap Unread"));
             session.Send("tap All");
             Assert.Contains(Lines("# [+] | [Diploma in Brand Communication]", "# [+] | [Higher Certificate in Advertising]"), session.Send("tap Diploma"));
             Assert.Contains(Lines("# [+] | [Diploma in Brand Communication]", "# [-] | [Higher Certificate in Advertising]", "  - HADV11615 | HADV11615_ASS1 | 68"), session.Send("tap Higher"));
@@ -73,10 +73,10 @@ namespace StudentApp.Tests
             session.Send("tap Search", "tap Filters");
             var exams = session.Send("pick pkAssCode EXAM", "pick pkYear 2025");
             Assert.Contains("pkAssCode: EXAM (items: (clear) | ASS1 | EXAM | ASS2 | PROJ)", exams);
-            Assert.Contains(Lines("# [-] | [Higher Certificate in Advertising]", "  - HADV11615 | HADV11615_EXAM | 74", "  - HADV11625 | HADV11625_EXAM | 52"), exams);
+            Assert.Contains(Lines("# [-] | [Higher Certificate in Advertising]", "  - HADV11615 | HADV11615_EXAM | 74", "  - HADV11625 | HADV11625_EXAM | ?"), exams);
             Assert.DoesNotContain("Diploma", exams.Substring(exams.IndexOf("[Clear]")));
             Assert.Contains("No results match your search.", session.Send("pick pkQualification Diploma"));
-            Assert.Contains("  - HADV11625 | HADV11625_EXAM | 52", session.Send("pick pkQualification (clear)"));
+            Assert.Contains("  - HADV11625 | HADV11625_EXAM | ?", session.Send("pick pkQualification (clear)"));
             Assert.Contains("  - DBCM21610 | DBCM21610_ASS2 | 77", session.Send("tap Clear"));
 
             var request = new HttpRequestMessage(HttpMethod.Get, session.BackendUrl + "tables/Result");
@@ -89,7 +89,7 @@ namespace StudentApp.Tests
             Assert.Contains("You have 0 unread results.", Open(session, () => new CollapsibleResultsNavigation()));
             Assert.EndsWith("TABS: Home | *Unread* | All | Search\n", session.Send("tap Unread"));
             Assert.Contains(Lines("# [-] | [Diploma in Brand Communication]", "  - DBCM21610 | DBCM21610_ASS1 | 81", "  - DBCM21610 | DBCM21610_ASS2 | 77",
-                "  - DBCM21610 | DBCM21610_EXAM | 63", "  - DBCM21610 | DBCM21610_PROJ | 88", "# [-] | [Higher Certificate in Advertising]",
+                "  - DBCM21610 | DBCM21610_EXAM | ?", "  - DBCM21610 | DBCM21610_PROJ | 88", "# [-] | [Higher Certificate in Advertising]",
                 "  - HADV11615 | HADV11615_ASS1 | 68", "  - HADV11615 | HADV11615_EXAM | 74", "  - HADV11625 | HADV11625_ASS1 | 45"), session.Send("tap All"));
 
             session.Send("back");

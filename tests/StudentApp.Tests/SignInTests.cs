@@ -100,8 +100,8 @@ namespace StudentApp.Tests
         }
 
         /// <summary>
-        /// What the sign-in pages show after a failed custom sign-in: a refusal (401), any other
-        /// answer, and no connection.
+        /// What the sign-in pages show when a custom sign-in fails other than by a refusal (401, the
+        /// first test): any other answer, and no connection.
         /// </summary>
         [Fact]
         public async Task Custom_sign_in_tells_a_refusal_from_other_failures_and_from_being_offline()

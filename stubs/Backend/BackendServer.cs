@@ -11,10 +11,6 @@ namespace Backend;
 
 public static class BackendServer
 {
-    // A 1x1 transparent PNG, the placeholder for every banner image.
-    static readonly byte[] BlankPng = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-
     /// <summary>
     /// Builds the server from command-line style arguments: --urls (default http://127.0.0.1:5080; "http://127.0.0.1:0"
     /// picks a free port, read it from app.Urls after StartAsync) and --data FILE (default sample-data.json beside
@@ -236,7 +232,7 @@ public static class BackendServer
         return J(answer);
     }
 
-    // ---- App APIs: settings, competitions, results read, push registrations, images
+    // ---- App APIs: settings, competitions, results read, push registrations
     static void MapApis(WebApplication app, Store s)
     {
         app.MapGet("/api/v1/appsettings", () => { lock (s) return J(s.AppSettings); });
@@ -360,7 +356,5 @@ public static class BackendServer
                 return J("unregistered");
             }
         });
-
-        app.MapGet("/images/{**name}", () => Results.Bytes(BlankPng, "image/png"));
     }
 }

@@ -77,20 +77,6 @@ public static class BackendServer
             }
         });
 
-        app.MapGet("/tables/{table}/{id}", (string table, string id, HttpContext ctx) =>
-        {
-            lock (s)
-            {
-                if (!s.Tables.TryGetValue(table, out var rows)) return Results.NotFound();
-                var c = s.CallerOf(ctx);
-                if (c == null && Store.Private(table)) return Results.Unauthorized();
-                var row = Store.Find(rows, id);
-                bool withDeleted = ctx.Request.Query["__includeDeleted"] == "true";
-                return row == null || !Store.Visible(table, row, c) || (!withDeleted && Store.Bool(row["deleted"]))
-                    ? Results.NotFound() : J(row);
-            }
-        });
-
         app.MapPost("/tables/{table}", async (string table, HttpContext ctx) =>
         {
             var body = await Body(ctx);

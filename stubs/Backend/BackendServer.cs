@@ -66,11 +66,8 @@ public static class BackendServer
                 catch (FormatException e) { return Message("message", e.Message); }
                 bool withDeleted = q["__includeDeleted"] == "true";
                 var found = rows.Where(r => Store.Visible(table, r, c) && (withDeleted || !Store.Bool(r["deleted"])) && filter(r));
-                var orderBy = q["$orderby"].ToString();
-                if (orderBy.Contains("updatedAt", StringComparison.OrdinalIgnoreCase))
-                    found = orderBy.EndsWith(" desc")
-                        ? found.OrderByDescending(r => Store.Time(r["updatedAt"]))
-                        : found.OrderBy(r => Store.Time(r["updatedAt"]));
+                if (q["$orderby"].ToString().Contains("updatedAt", StringComparison.OrdinalIgnoreCase))
+                    found = found.OrderBy(r => Store.Time(r["updatedAt"]));
                 if (int.TryParse(q["$skip"], out var skip)) found = found.Skip(skip);
                 if (int.TryParse(q["$top"], out var top)) found = found.Take(top);
                 return Results.Text("[" + string.Join(",", found.Select(Store.Json)) + "]", "application/json", Encoding.UTF8);

@@ -87,9 +87,6 @@ public static class BackendServer
                 if (Store.Find(rows, id) is { } existing) return J(existing, 409);
                 var row = Store.Row(body, id);
                 row["deleted"] = false;
-                // A student row inserted without a login belongs to the caller, or the caller could never see it.
-                if (c != null && table.Equals("Student", StringComparison.OrdinalIgnoreCase) && Store.Str(row["AuthenticationId"]) == null)
-                    row["AuthenticationId"] = c.UserId;
                 s.Stamp(row);
                 rows.Add(row);
                 return J(row, 201);

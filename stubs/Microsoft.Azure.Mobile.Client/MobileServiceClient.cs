@@ -55,7 +55,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		public IMobileServiceSyncTable<T> GetSyncTable<T>() => new MobileServiceSyncTable<T>(Sync);
 
-		public IMobileServiceTable<T> GetTable<T>() => new MobileServiceTableQuery<T>(this, null);
+		public IMobileServiceTable<T> GetTable<T>() => new MobileServiceTableQuery<T>(this);
 
 		public Task<JToken> InvokeApiAsync(string apiName, JToken body, HttpMethod method, IDictionary<string, string> parameters)
 		{

@@ -255,7 +255,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		public Task PullAsync(string queryId, IMobileServiceTableQuery<T> query) =>
 			context.PullAsync(table, queryId, (query as MobileServiceTableQuery<T>)?.Filter());
 
-		public IMobileServiceTableQuery<T> CreateQuery() => new MobileServiceTableQuery<T>(null, this);
+		public IMobileServiceTableQuery<T> CreateQuery() => new MobileServiceTableQuery<T>(null);
 
 		Task Change(T item, MobileServiceTableOperationKind kind) => context.Locked(store =>
 		{

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 
 namespace Microsoft.WindowsAzure.MobileServices
 {
@@ -17,34 +16,26 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 	public interface IMobileServiceTableQuery<T>
 	{
-		IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate);
 		Task<List<T>> ToListAsync();
 	}
 
-	// A query on the server table (client set) or on the local copy of a sync table (local set).
+	// A query on the server table.
 	internal class MobileServiceTableQuery<T> : IMobileServiceTable<T>, IMobileServiceTableQuery<T>
 	{
 		readonly MobileServiceClient client;
-		readonly IMobileServiceSyncTable<T> local;
 		readonly List<Expression<Func<T, bool>>> predicates;
 
-		public MobileServiceTableQuery(MobileServiceClient client, IMobileServiceSyncTable<T> local, List<Expression<Func<T, bool>>> predicates = null)
+		public MobileServiceTableQuery(MobileServiceClient client, List<Expression<Func<T, bool>>> predicates = null)
 		{
 			this.client = client;
-			this.local = local;
 			this.predicates = predicates ?? new List<Expression<Func<T, bool>>>();
 		}
 
 		public IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate) =>
-			new MobileServiceTableQuery<T>(client, local, predicates.Concat(new[] { predicate }).ToList());
+			new MobileServiceTableQuery<T>(client, predicates.Concat(new[] { predicate }).ToList());
 
 		public async Task<List<T>> ToListAsync()
 		{
-			if (local != null)
-			{
-				var tests = predicates.Select(p => p.Compile()).ToList();
-				return (await local.ToEnumerableAsync().ConfigureAwait(false)).Where(i => tests.All(t => t(i))).ToList();
-			}
 			var query = predicates.Count == 0 ? null : new Dictionary<string, string> { ["$filter"] = Filter() };
 			var rows = await client.SendAsync(HttpMethod.Get, MobileServiceClient.Url(client.MobileAppUri, "tables/" + typeof(T).Name, query), null).ConfigureAwait(false);
 			return rows?.ToObject<List<T>>() ?? new List<T>();

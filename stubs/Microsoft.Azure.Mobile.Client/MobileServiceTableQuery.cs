@@ -1,7 +1,6 @@
-// Stand-in for the Azure Mobile Apps client's online table and table queries (== and && filters only).
+// Stand-in for the Azure Mobile Apps client's online table and table queries (string == filters joined by && only).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
@@ -67,16 +66,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		static bool IsColumn(Expression e) => e is MemberExpression m && m.Expression is ParameterExpression;
 
-		static string Literal(object value)
-		{
-			switch (value)
-			{
-				case null: return "null";
-				case string s: return "'" + s.Replace("'", "''") + "'";
-				case bool b: return b ? "true" : "false";
-				case Enum n: return Convert.ToInt64(n).ToString(CultureInfo.InvariantCulture);
-				default: return Convert.ToString(value, CultureInfo.InvariantCulture);
-			}
-		}
+		static string Literal(object value) => value == null ? "null" : "'" + ((string)value).Replace("'", "''") + "'";
 	}
 }

@@ -46,21 +46,19 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		readonly string operationId;
 
 		internal MobileServiceTableOperationError(MobileServiceSyncContext context, string operationId, MobileServiceTableOperationKind kind,
-			string tableName, JObject item, HttpStatusCode? status, JObject result)
+			string tableName, JObject item, JObject result)
 		{
 			this.context = context;
 			this.operationId = operationId;
 			OperationKind = kind;
 			TableName = tableName;
 			Item = item;
-			Status = status;
 			Result = result;
 		}
 
 		public MobileServiceTableOperationKind OperationKind { get; }
 		public string TableName { get; }
 		public JObject Item { get; }
-		public HttpStatusCode? Status { get; }
 		public JObject Result { get; }
 
 		public Task CancelAndUpdateItemAsync(JObject item) => context.Locked(s =>
@@ -180,7 +178,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 					var failure = e as MobileServiceInvalidOperationException;
 					var status = failure?.Response.StatusCode;
 					var result = status == HttpStatusCode.Conflict || status == HttpStatusCode.PreconditionFailed ? failure.Value as JObject : null;
-					errors.Add(new MobileServiceTableOperationError(this, (string)op["id"], kind, name, item, status, result));
+					errors.Add(new MobileServiceTableOperationError(this, (string)op["id"], kind, name, item, result));
 				}
 			}
 			if (errors.Count > 0)

@@ -133,20 +133,11 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 
 		internal Task Locked(Action<IMobileServiceLocalStore> work) => LockedAsync(s => { work(s); return Task.CompletedTask; });
 
-		// One queued operation per item: insert+update stays an insert, insert+delete leaves nothing to send.
+		// One queued operation per item: a later change replaces the earlier one in its place.
 		internal void Enqueue(IMobileServiceLocalStore store, string table, string id, MobileServiceTableOperationKind kind, JObject item)
 		{
 			var key = table + "|" + id;
 			var old = store.Lookup(Operations, key);
-			if (old != null && (int)old["kind"] == (int)MobileServiceTableOperationKind.Insert)
-			{
-				if (kind == MobileServiceTableOperationKind.Delete)
-				{
-					store.Delete(Operations, key);
-					return;
-				}
-				kind = MobileServiceTableOperationKind.Insert;
-			}
 			var seq = old != null ? (long)old["seq"] : store.Read(Operations).Select(o => (long)o["seq"]).DefaultIfEmpty().Max() + 1;
 			store.Upsert(Operations, new JObject { ["id"] = key, ["seq"] = seq, ["table"] = table, ["kind"] = (int)kind, ["item"] = item });
 		}

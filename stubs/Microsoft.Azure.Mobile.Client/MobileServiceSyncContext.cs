@@ -177,18 +177,17 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		}
 
 		// Pushes the table's queue, then fetches rows changed since the query's last pull, page by page.
-		internal Task PullAsync(string table, string queryId, string filter) => LockedAsync(async store =>
+		internal Task PullAsync(string table, string queryId) => LockedAsync(async store =>
 		{
 			await Push(store, table).ConfigureAwait(false);
 			var key = "deltaToken|" + table + "|" + queryId;
 			var since = (queryId == null ? null : (string)store.Lookup(Config, key)?["value"]) ?? "1970-01-01T00:00:00.0000000+00:00";
 			var latest = DateTimeOffset.Parse(since, CultureInfo.InvariantCulture);
-			var terms = "(updatedAt ge datetimeoffset'" + since + "')" + (string.IsNullOrEmpty(filter) ? "" : " and " + filter);
 			for (var skip = 0; ; )
 			{
 				var query = new Dictionary<string, string>
 				{
-					["$filter"] = terms, ["$orderby"] = "updatedAt", ["$skip"] = skip.ToString(CultureInfo.InvariantCulture),
+					["$filter"] = "(updatedAt ge datetimeoffset'" + since + "')", ["$orderby"] = "updatedAt", ["$skip"] = skip.ToString(CultureInfo.InvariantCulture),
 					["$top"] = PageSize.ToString(CultureInfo.InvariantCulture), ["__includeDeleted"] = "true"
 				};
 				var page = await client.SendAsync(HttpMethod.Get, MobileServiceClient.Url(client.MobileAppUri, "tables/" + table, query), null).ConfigureAwait(false) as JArray
@@ -242,7 +241,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		public Task DeleteAsync(T item) => Change(item, MobileServiceTableOperationKind.Delete);
 
 		public Task PullAsync(string queryId, IMobileServiceTableQuery<T> query) =>
-			context.PullAsync(table, queryId, (query as MobileServiceTableQuery<T>)?.Filter());
+			context.PullAsync(table, queryId);
 
 		public IMobileServiceTableQuery<T> CreateQuery() => new MobileServiceTableQuery<T>(null);
 

@@ -40,7 +40,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 			return rows?.ToObject<List<T>>() ?? new List<T>();
 		}
 
-		internal string Filter() => string.Join(" and ", predicates.Select(p => Term(p.Body)));
+		string Filter() => string.Join(" and ", predicates.Select(p => Term(p.Body)));
 
 		static string Term(Expression e)
 		{

@@ -11,10 +11,6 @@ namespace Backend;
 
 public static class BackendServer
 {
-    // A 1x1 transparent PNG, the placeholder for every banner image.
-    static readonly byte[] BlankPng = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-
     /// <summary>
     /// Builds the server from command-line style arguments: --urls (default http://127.0.0.1:5080; "http://127.0.0.1:0"
     /// picks a free port, read it from app.Urls after StartAsync) and --data FILE (default sample-data.json beside
@@ -70,28 +66,11 @@ public static class BackendServer
                 catch (FormatException e) { return Message("message", e.Message); }
                 bool withDeleted = q["__includeDeleted"] == "true";
                 var found = rows.Where(r => Store.Visible(table, r, c) && (withDeleted || !Store.Bool(r["deleted"])) && filter(r));
-                var orderBy = q["$orderby"].ToString();
-                if (orderBy.Contains("updatedAt", StringComparison.OrdinalIgnoreCase))
-                    found = orderBy.EndsWith(" desc")
-                        ? found.OrderByDescending(r => Store.Time(r["updatedAt"]))
-                        : found.OrderBy(r => Store.Time(r["updatedAt"]));
+                if (q["$orderby"].ToString().Contains("updatedAt", StringComparison.OrdinalIgnoreCase))
+                    found = found.OrderBy(r => Store.Time(r["updatedAt"]));
                 if (int.TryParse(q["$skip"], out var skip)) found = found.Skip(skip);
                 if (int.TryParse(q["$top"], out var top)) found = found.Take(top);
                 return Results.Text("[" + string.Join(",", found.Select(Store.Json)) + "]", "application/json", Encoding.UTF8);
-            }
-        });
-
-        app.MapGet("/tables/{table}/{id}", (string table, string id, HttpContext ctx) =>
-        {
-            lock (s)
-            {
-                if (!s.Tables.TryGetValue(table, out var rows)) return Results.NotFound();
-                var c = s.CallerOf(ctx);
-                if (c == null && Store.Private(table)) return Results.Unauthorized();
-                var row = Store.Find(rows, id);
-                bool withDeleted = ctx.Request.Query["__includeDeleted"] == "true";
-                return row == null || !Store.Visible(table, row, c) || (!withDeleted && Store.Bool(row["deleted"]))
-                    ? Results.NotFound() : J(row);
             }
         });
 
@@ -108,9 +87,6 @@ public static class BackendServer
                 if (Store.Find(rows, id) is { } existing) return J(existing, 409);
                 var row = Store.Row(body, id);
                 row["deleted"] = false;
-                // A student row inserted without a login belongs to the caller, or the caller could never see it.
-                if (c != null && table.Equals("Student", StringComparison.OrdinalIgnoreCase) && Store.Str(row["AuthenticationId"]) == null)
-                    row["AuthenticationId"] = c.UserId;
                 s.Stamp(row);
                 rows.Add(row);
                 return J(row, 201);
@@ -236,7 +212,7 @@ public static class BackendServer
         return J(answer);
     }
 
-    // ---- App APIs: settings, competitions, results read, push registrations, images
+    // ---- App APIs: settings, competitions, results read, push registrations
     static void MapApis(WebApplication app, Store s)
     {
         app.MapGet("/api/v1/appsettings", () => { lock (s) return J(s.AppSettings); });
@@ -360,7 +336,5 @@ public static class BackendServer
                 return J("unregistered");
             }
         });
-
-        app.MapGet("/images/{**name}", () => Results.Bytes(BlankPng, "image/png"));
     }
 }

@@ -46,21 +46,19 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		readonly string operationId;
 
 		internal MobileServiceTableOperationError(MobileServiceSyncContext context, string operationId, MobileServiceTableOperationKind kind,
-			string tableName, JObject item, HttpStatusCode? status, JObject result)
+			string tableName, JObject item, JObject result)
 		{
 			this.context = context;
 			this.operationId = operationId;
 			OperationKind = kind;
 			TableName = tableName;
 			Item = item;
-			Status = status;
 			Result = result;
 		}
 
 		public MobileServiceTableOperationKind OperationKind { get; }
 		public string TableName { get; }
 		public JObject Item { get; }
-		public HttpStatusCode? Status { get; }
 		public JObject Result { get; }
 
 		public Task CancelAndUpdateItemAsync(JObject item) => context.Locked(s =>
@@ -135,20 +133,11 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 
 		internal Task Locked(Action<IMobileServiceLocalStore> work) => LockedAsync(s => { work(s); return Task.CompletedTask; });
 
-		// One queued operation per item: insert+update stays an insert, insert+delete leaves nothing to send.
+		// One queued operation per item: a later change replaces the earlier one in its place.
 		internal void Enqueue(IMobileServiceLocalStore store, string table, string id, MobileServiceTableOperationKind kind, JObject item)
 		{
 			var key = table + "|" + id;
 			var old = store.Lookup(Operations, key);
-			if (old != null && (int)old["kind"] == (int)MobileServiceTableOperationKind.Insert)
-			{
-				if (kind == MobileServiceTableOperationKind.Delete)
-				{
-					store.Delete(Operations, key);
-					return;
-				}
-				kind = MobileServiceTableOperationKind.Insert;
-			}
 			var seq = old != null ? (long)old["seq"] : store.Read(Operations).Select(o => (long)o["seq"]).DefaultIfEmpty().Max() + 1;
 			store.Upsert(Operations, new JObject { ["id"] = key, ["seq"] = seq, ["table"] = table, ["kind"] = (int)kind, ["item"] = item });
 		}
@@ -180,7 +169,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 					var failure = e as MobileServiceInvalidOperationException;
 					var status = failure?.Response.StatusCode;
 					var result = status == HttpStatusCode.Conflict || status == HttpStatusCode.PreconditionFailed ? failure.Value as JObject : null;
-					errors.Add(new MobileServiceTableOperationError(this, (string)op["id"], kind, name, item, status, result));
+					errors.Add(new MobileServiceTableOperationError(this, (string)op["id"], kind, name, item, result));
 				}
 			}
 			if (errors.Count > 0)
@@ -188,18 +177,17 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		}
 
 		// Pushes the table's queue, then fetches rows changed since the query's last pull, page by page.
-		internal Task PullAsync(string table, string queryId, string filter) => LockedAsync(async store =>
+		internal Task PullAsync(string table, string queryId) => LockedAsync(async store =>
 		{
 			await Push(store, table).ConfigureAwait(false);
 			var key = "deltaToken|" + table + "|" + queryId;
 			var since = (queryId == null ? null : (string)store.Lookup(Config, key)?["value"]) ?? "1970-01-01T00:00:00.0000000+00:00";
 			var latest = DateTimeOffset.Parse(since, CultureInfo.InvariantCulture);
-			var terms = "(updatedAt ge datetimeoffset'" + since + "')" + (string.IsNullOrEmpty(filter) ? "" : " and " + filter);
 			for (var skip = 0; ; )
 			{
 				var query = new Dictionary<string, string>
 				{
-					["$filter"] = terms, ["$orderby"] = "updatedAt", ["$skip"] = skip.ToString(CultureInfo.InvariantCulture),
+					["$filter"] = "(updatedAt ge datetimeoffset'" + since + "')", ["$orderby"] = "updatedAt", ["$skip"] = skip.ToString(CultureInfo.InvariantCulture),
 					["$top"] = PageSize.ToString(CultureInfo.InvariantCulture), ["__includeDeleted"] = "true"
 				};
 				var page = await client.SendAsync(HttpMethod.Get, MobileServiceClient.Url(client.MobileAppUri, "tables/" + table, query), null).ConfigureAwait(false) as JArray
@@ -253,9 +241,9 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
 		public Task DeleteAsync(T item) => Change(item, MobileServiceTableOperationKind.Delete);
 
 		public Task PullAsync(string queryId, IMobileServiceTableQuery<T> query) =>
-			context.PullAsync(table, queryId, (query as MobileServiceTableQuery<T>)?.Filter());
+			context.PullAsync(table, queryId);
 
-		public IMobileServiceTableQuery<T> CreateQuery() => new MobileServiceTableQuery<T>(null, this);
+		public IMobileServiceTableQuery<T> CreateQuery() => new MobileServiceTableQuery<T>(null);
 
 		Task Change(T item, MobileServiceTableOperationKind kind) => context.Locked(store =>
 		{

@@ -1,12 +1,10 @@
-// Stand-in for the Azure Mobile Apps client's online table and table queries (== and && filters only).
+// Stand-in for the Azure Mobile Apps client's online table and table queries (string == filters joined by && only).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 
 namespace Microsoft.WindowsAzure.MobileServices
 {
@@ -17,40 +15,32 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 	public interface IMobileServiceTableQuery<T>
 	{
-		IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate);
 		Task<List<T>> ToListAsync();
 	}
 
-	// A query on the server table (client set) or on the local copy of a sync table (local set).
+	// A query on the server table.
 	internal class MobileServiceTableQuery<T> : IMobileServiceTable<T>, IMobileServiceTableQuery<T>
 	{
 		readonly MobileServiceClient client;
-		readonly IMobileServiceSyncTable<T> local;
 		readonly List<Expression<Func<T, bool>>> predicates;
 
-		public MobileServiceTableQuery(MobileServiceClient client, IMobileServiceSyncTable<T> local, List<Expression<Func<T, bool>>> predicates = null)
+		public MobileServiceTableQuery(MobileServiceClient client, List<Expression<Func<T, bool>>> predicates = null)
 		{
 			this.client = client;
-			this.local = local;
 			this.predicates = predicates ?? new List<Expression<Func<T, bool>>>();
 		}
 
 		public IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate) =>
-			new MobileServiceTableQuery<T>(client, local, predicates.Concat(new[] { predicate }).ToList());
+			new MobileServiceTableQuery<T>(client, predicates.Concat(new[] { predicate }).ToList());
 
 		public async Task<List<T>> ToListAsync()
 		{
-			if (local != null)
-			{
-				var tests = predicates.Select(p => p.Compile()).ToList();
-				return (await local.ToEnumerableAsync().ConfigureAwait(false)).Where(i => tests.All(t => t(i))).ToList();
-			}
 			var query = predicates.Count == 0 ? null : new Dictionary<string, string> { ["$filter"] = Filter() };
 			var rows = await client.SendAsync(HttpMethod.Get, MobileServiceClient.Url(client.MobileAppUri, "tables/" + typeof(T).Name, query), null).ConfigureAwait(false);
 			return rows?.ToObject<List<T>>() ?? new List<T>();
 		}
 
-		internal string Filter() => string.Join(" and ", predicates.Select(p => Term(p.Body)));
+		string Filter() => string.Join(" and ", predicates.Select(p => Term(p.Body)));
 
 		static string Term(Expression e)
 		{
@@ -76,16 +66,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		static bool IsColumn(Expression e) => e is MemberExpression m && m.Expression is ParameterExpression;
 
-		static string Literal(object value)
-		{
-			switch (value)
-			{
-				case null: return "null";
-				case string s: return "'" + s.Replace("'", "''") + "'";
-				case bool b: return b ? "true" : "false";
-				case Enum n: return Convert.ToInt64(n).ToString(CultureInfo.InvariantCulture);
-				default: return Convert.ToString(value, CultureInfo.InvariantCulture);
-			}
-		}
+		static string Literal(object value) => value == null ? "null" : "'" + ((string)value).Replace("'", "''") + "'";
 	}
 }

@@ -66,7 +66,7 @@ namespace Phone
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (p, a) => _current.Dialog(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (p, a) => _current.Dialog(a));
 
-            d._q.Post(() =>
+            d._q.PostStart(() =>
             {
                 Application.Current = null;
                 var app = new App();

@@ -20,6 +20,7 @@ namespace Phone
     public class MainQueue
     {
         readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        readonly CountingScheduler _startTasks = new CountingScheduler();
         int _httpInFlight;
         int _handlersRunning;
         public Action AfterWork = () => { };
@@ -29,10 +30,18 @@ namespace Phone
         public Action<Exception> OnError = e => { };
 
         public void Post(Action a) => _work.Add(a);
+        /// <summary>Queues the app's start: the tasks it starts, and theirs, go through a scheduler that a pump waits for.</summary>
+        public void PostStart(Action a) => Post(() =>
+        {
+            var start = new Task(a);
+            start.RunSynchronously(_startTasks);
+            start.GetAwaiter().GetResult();
+        });
         public bool IsMainThread => Thread.CurrentThread == Thread;
 
-        /// <summary>Runs queued work until nothing is queued, no HTTP request is in flight and no event handler of the app is
-        /// still running (unless it waits for the user; at most 5 s without work) for <paramref name="quiet"/>, at most <paramref name="limit"/>.</summary>
+        /// <summary>Runs queued work until nothing is queued, no HTTP request is in flight, no event handler of the app is
+        /// still running (unless it waits for the user) and no task begun at the start is (these two at most 5 s without work)
+        /// for <paramref name="quiet"/>, at most <paramref name="limit"/>.</summary>
         public void Pump(TimeSpan quiet, TimeSpan limit)
         {
             Thread = Thread.CurrentThread;
@@ -46,7 +55,7 @@ namespace Phone
                 {
                     if (_work.TryTake(out var a, 20)) { Run(a); idle.Restart(); continue; }
                     if (Volatile.Read(ref _httpInFlight) > 0) idle.Restart();
-                    else if (idle.Elapsed >= quiet && (Volatile.Read(ref _handlersRunning) == 0 || WaitingForUser() || idle.Elapsed >= TimeSpan.FromSeconds(5))) break;
+                    else if (idle.Elapsed >= quiet && ((Volatile.Read(ref _handlersRunning) == 0 || WaitingForUser()) && !_startTasks.Busy || idle.Elapsed >= TimeSpan.FromSeconds(5)) && _work.Count == 0) break; // what just ended may have posted work
                 }
             }
             finally { SynchronizationContext.SetSynchronizationContext(old); }
@@ -64,6 +73,24 @@ namespace Phone
         internal void HttpStopped() => Interlocked.Decrement(ref _httpInFlight);
         internal void HandlerStarted() => Interlocked.Increment(ref _handlersRunning);
         internal void HandlerStopped() => Interlocked.Decrement(ref _handlersRunning);
+    }
+
+    /// <summary>The thread pool, counting the tasks queued to it that have not run yet or are running.</summary>
+    class CountingScheduler : TaskScheduler
+    {
+        int _tasks;
+        public bool Busy => Volatile.Read(ref _tasks) > 0;
+        protected override void QueueTask(Task task)
+        {
+            Interlocked.Increment(ref _tasks);
+            ThreadPool.UnsafeQueueUserWorkItem(_ =>
+            {
+                try { TryExecuteTask(task); }
+                finally { Interlocked.Decrement(ref _tasks); }
+            }, null);
+        }
+        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => TryExecuteTask(task);
+        protected override IEnumerable<Task> GetScheduledTasks() => new Task[0];
     }
 
     /// <summary>Async continuations of the app come back to the main thread, as on a phone.</summary>

@@ -22,7 +22,7 @@ namespace Phone
 
         readonly MainQueue _q = new MainQueue();
         readonly List<string> _events = new List<string>();   // toasts, opened links, errors since the last screen
-        readonly List<object> _dialogs = new List<object>();  // AlertArguments, ActionSheetArguments, Prompt
+        readonly List<object> _dialogs = new List<object>();  // AlertArguments, Prompt
         List<Page> _shown = new List<Page>();
         List<Target> _targets;
         List<Field> _fields;
@@ -64,7 +64,6 @@ namespace Phone
             // a fresh start is a fresh process: the previous app's subscriptions go (MessagingCenter.ClearSubscribers is internal)
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (p, a) => _current.Dialog(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (p, a) => _current.Dialog(a));
 
             d._q.PostStart(() =>
             {
@@ -145,7 +144,6 @@ namespace Phone
                     switch (d)
                     {
                         case AlertArguments a: return "ALERT: " + Join(" ", a.Title, a.Message) + Btn(a.Accept) + Btn(a.Cancel) + "\n";
-                        case ActionSheetArguments s: return "SHEET: " + s.Title + string.Concat((s.Buttons ?? new string[0]).Select(Btn)) + Btn(s.Destruction) + Btn(s.Cancel) + "\n";
                         case Prompt p: return p.Text + "\n";
                         default: return "";
                     }
@@ -250,7 +248,6 @@ namespace Phone
                 case null: return "";
                 case FileImageSource f: return f.File;
                 case UriImageSource u: return u.Uri?.ToString();
-                case FontImageSource g: return g.Glyph;
                 default: return s.GetType().Name;
             }
         }
@@ -267,17 +264,12 @@ namespace Phone
             switch (e)
             {
                 case Label l:
-                    var text = l.FormattedText?.ToString() ?? l.Text;
-                    if (!string.IsNullOrEmpty(text)) lines.Add(ind + text + tap);
+                    if (!string.IsNullOrEmpty(l.Text)) lines.Add(ind + l.Text + tap);
                     break;
                 case Button b:
                     var bt = string.IsNullOrEmpty(b.Text) ? "image: " + ImageName(b.ImageSource) : b.Text;
                     lines.Add(ind + "[" + bt + "]" + off);
                     AddTarget(bt, new[] { b.Text }, () => ((IButtonController)b).SendClicked());
-                    break;
-                case ImageButton ib:
-                    lines.Add(ind + "[image: " + ImageName(ib.Source) + "]" + off);
-                    AddTarget("image: " + ImageName(ib.Source), new[] { ImageName(ib.Source) }, () => ((IButtonController)ib).SendClicked());
                     break;
                 case Entry en:
                     var shownText = en.IsPassword ? new string('*', (en.Text ?? "").Length) : en.Text;
@@ -285,34 +277,20 @@ namespace Phone
                     lines.Add(ind + Name(en, en.Placeholder) + (en.IsPassword ? " (password)" : "") + ": " + shownText + off);
                     _fields.Add(new Field { View = en, Names = new[] { en.StyleId, en.Placeholder, Name(en, en.Placeholder) } });
                     break;
-                case Editor ed:
-                    lines.Add(ind + Name(ed, ed.Placeholder) + ": " + ed.Text + off);
-                    _fields.Add(new Field { View = ed, Names = new[] { ed.StyleId, ed.Placeholder } });
-                    break;
                 case Picker p:
                     lines.Add(ind + Name(p, p.Title) + ": " + (p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "")
                         + " (items: " + string.Join(" | ", p.Items) + ")" + off);
                     _fields.Add(new Field { View = p, Names = new[] { p.StyleId, p.Title } });
                     break;
-                case DatePicker dp:
-                    lines.Add(ind + Name(dp) + ": " + dp.Date.ToString("yyyy-MM-dd") + off);
-                    break;
                 case Switch sw:
                     lines.Add(ind + Name(sw) + ": " + (sw.IsToggled ? "on" : "off") + off);
                     _fields.Add(new Field { View = sw, Names = new[] { sw.StyleId } });
-                    break;
-                case CheckBox cb:
-                    lines.Add(ind + Name(cb) + ": " + (cb.IsChecked ? "[x]" : "[ ]") + off);
-                    _fields.Add(new Field { View = cb, Names = new[] { cb.StyleId } });
                     break;
                 case Image img:
                     lines.Add(ind + "(image: " + ImageName(img.Source) + ")" + tap);
                     break;
                 case WebView w:
                     lines.Add(ind + "WEB: " + (w.Source is UrlWebViewSource u ? u.Url : "(html)"));
-                    break;
-                case ActivityIndicator ai:
-                    if (ai.IsRunning) lines.Add(ind + "(busy)");
                     break;
                 case ListView lv:
                     RenderList(lv, lines, ind);
@@ -347,7 +325,6 @@ namespace Phone
             _fields.Add(new Field { View = lv, Names = new[] { lv.StyleId } });
             if (lv.IsRefreshing) lines.Add(ind + "(refreshing)");
             var ctl = (IListViewController)lv;
-            if (ctl.HeaderElement is View header) Walk(header, lines, ind);
             var items = (ITemplatedItemsList<Cell>)lv.TemplatedItems;
             if (lv.IsGroupingEnabled)
             {
@@ -372,7 +349,6 @@ namespace Phone
                     RenderCell(cell, lines, ind + "- ", () => ctl.NotifyRowTapped(ii, cell));
                 }
             }
-            if (ctl.FooterElement is View footer) Walk(footer, lines, ind);
         }
 
         /// <summary>One line per row: its visible texts joined by " | ".</summary>
@@ -380,13 +356,7 @@ namespace Phone
         {
             if (cell == null) return;
             var parts = new List<string>();
-            switch (cell)
-            {
-                case TextCell tc: parts.Add(tc.Text); parts.Add(tc.Detail); if (tc is ImageCell ic) parts.Insert(0, "(image: " + ImageName(ic.ImageSource) + ")"); break;
-                case SwitchCell sc: parts.Add(sc.Text + ": " + (sc.On ? "on" : "off")); break;
-                case EntryCell ec: parts.Add(ec.Label + ": " + ec.Text); break;
-                case ViewCell vc: Walk(vc.View, parts, ""); break;
-            }
+            if (cell is ViewCell vc) Walk(vc.View, parts, "");
             parts = parts.Where(p => !string.IsNullOrEmpty(p)).ToList();
             if (parts.Count == 0) return;
             lines.Add(prefix + string.Join(" | ", parts));
@@ -430,9 +400,8 @@ namespace Phone
         void TypeText(string arg)
         {
             var (name, text) = SplitName(arg);
-            var field = (Element)FindField<Entry>(name) ?? FindField<Editor>(name);
-            if (field is Entry en) { en.Text = text; en.SendCompleted(); } // typed, then the keyboard's return key
-            else if (field is Editor ed) ed.Text = text;
+            var en = FindField<Entry>(name);
+            if (en != null) { en.Text = text; en.SendCompleted(); } // typed, then the keyboard's return key
             else Event("NOT FOUND: type " + name);
         }
 
@@ -449,9 +418,7 @@ namespace Phone
         void Toggle(string name)
         {
             var sw = FindField<Switch>(name);
-            var cb = sw == null ? FindField<CheckBox>(name) : null;
             if (sw != null) sw.IsToggled = !sw.IsToggled;
-            else if (cb != null) cb.IsChecked = !cb.IsChecked;
             else Event("NOT FOUND: toggle " + name);
         }
 
@@ -480,10 +447,6 @@ namespace Phone
                 case AlertArguments a:
                     if (text == "" || Is(a.Cancel, text)) { Close(d); a.SetResult(false); return; }
                     if (Is(a.Accept, text)) { Close(d); a.SetResult(true); return; }
-                    break;
-                case ActionSheetArguments s:
-                    var b = (s.Buttons ?? new string[0]).Concat(new[] { s.Destruction, s.Cancel }).FirstOrDefault(x => Is(x, text));
-                    if (b != null || text == "") { Close(d); s.SetResult(b ?? s.Cancel); return; }
                     break;
             }
             Event("NOT FOUND: answer " + text);

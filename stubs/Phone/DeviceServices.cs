@@ -6,21 +6,14 @@ using System.Threading.Tasks;
 using FENTARO.StudentApp;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json.Linq;
+using Plugin.Settings;
 
 namespace Phone
 {
-    /// <summary>Local files live in the data folder: env STUDENTAPP_DATA, else LocalApplicationData/StudentApp.</summary>
+    /// <summary>Local files live in the data folder, the one the settings are kept in.</summary>
     public class FileHelper : IFileHelper
     {
-        public static string DataFolder()
-        {
-            var dir = Environment.GetEnvironmentVariable("STUDENTAPP_DATA");
-            if (string.IsNullOrEmpty(dir))
-                dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "StudentApp");
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-        public string GetLocalFilePath(string filename) => Path.Combine(DataFolder(), filename);
+        public string GetLocalFilePath(string filename) => Path.Combine(DataFolder.Path, filename);
     }
 
     /// <summary>Toasts appear on the next screen as "TOAST: text".</summary>
@@ -41,7 +34,7 @@ namespace Phone
     {
         public void RegisterForPushNotifications()
         {
-            var file = Path.Combine(FileHelper.DataFolder(), "device-token.txt");
+            var file = Path.Combine(DataFolder.Path, "device-token.txt");
             if (!File.Exists(file)) File.WriteAllText(file, "phone-" + Guid.NewGuid().ToString("N"));
             Settings.DeviceToken = File.ReadAllText(file).Trim();
         }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using FENTARO.StudentApp;
+using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -52,7 +53,7 @@ namespace Phone
                 Keys.ImgDomain = backend + "images/";
             }
 
-            Device.PlatformServices = new PhonePlatformServices(d._q, uri => d.Event("OPEN: " + uri), FileHelper.DataFolder()) { Quit = () => d.Closed = true };
+            Device.PlatformServices = new PhonePlatformServices(d._q, uri => d.Event("OPEN: " + uri), DataFolder.Path) { Quit = () => d.Closed = true };
             Device.Info = new PhoneDeviceInfo();
             Ticker.SetDefault(new PhoneTicker());
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new PhoneSystemResources());

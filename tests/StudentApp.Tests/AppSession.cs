@@ -58,9 +58,9 @@ namespace StudentApp.Tests
         }
 
         /// <summary>
-        /// Starts the app again on the same data folder, as a user does after closing it.
+        /// Starts the app on the session's data folder, as a user does, or again after closing it.
         /// </summary>
-        public void Relaunch()
+        public void Launch()
         {
             ResetServices();
             Phone = PhoneDriver.Start(BackendUrl);

@@ -69,7 +69,7 @@ namespace StudentApp.Tests
         {
             await using var session = await AppSession.StartAsync();
             session.SignInAsCollegeStudent();
-            session.Relaunch();
+            session.Launch();
             Assert.Contains("Alex\nSample\n20240001", session.OpenMenuItem("My Results"));
 
             session.Send("menu", "tap My Account", "toggle btnEnablePush");

@@ -42,21 +42,22 @@ namespace StudentApp.Tests
             Assert.DoesNotContain(Roadblock, contacts);
         }
 
-        [Theory]
-        [InlineData(5, "== Campus Locator ==", "# [+] | [Gauteng]")]
-        public async Task The_backends_featured_menu_item_opens_at_start_and_the_app_settings_are_stored(int featured, string title, string shown)
+        [Fact]
+        public async Task The_backends_featured_menu_item_is_the_first_screen_on_a_busy_phone_and_the_app_settings_are_stored()
         {
             var data = JsonNode.Parse(AppSession.SampleData);
-            data["appSettings"] = new JsonObject { ["MEEnabled"] = true, ["FeaturedItem"] = featured };
-            await using var session = await AppSession.StartAsync(data.ToJsonString());
+            data["appSettings"] = new JsonObject { ["MEEnabled"] = true, ["FeaturedItem"] = 5 };
+            await using var session = await AppSession.StartAsync(data.ToJsonString(), startPhone: false);
 
+            // A busy phone: the pool's threads are taken for a while, so the start's settings request begins late.
+            var busy = Enumerable.Range(0, 32).Select(_ => Task.Run(() => Thread.Sleep(1500))).ToArray();
+            session.Launch();
             var screen = session.Phone.Screen();
-            for (var i = 0; i < 10 && !screen.Contains(title); i++)
-                screen = session.Send("show");   // the settings may come in after the phone has settled
-            Assert.Contains(title, screen);
-            Assert.Contains(shown, screen);
+            Assert.Contains("== Campus Locator ==", screen);
+            Assert.Contains("# [+] | [Gauteng]", screen);
             Assert.True(Settings.MEEnabled);
-            Assert.Equal(featured, Settings.FeaturedMenuItem);
+            Assert.Equal(5, Settings.FeaturedMenuItem);
+            await Task.WhenAll(busy);
         }
     }
 }

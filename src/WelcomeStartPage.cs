@@ -26,7 +26,9 @@ namespace FENTARO.StudentApp
                 await ViewModel.Authenticate();
 
                 if (Settings.AuthAsStudent || Settings.AuthAsSocial)
+                {
                     await MoveToNextPage();
+                }
             };
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Microsoft.WindowsAzure.MobileServices;
 using FENTARO.StudentApp.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -77,10 +76,7 @@ namespace FENTARO.StudentApp
                 return;
             }
 
-            AzureService.Instance.Client.CurrentUser = new MobileServiceUser(Settings.AzureUserId)
-            {
-                MobileServiceAuthenticationToken = Settings.AzureAuthToken
-            };
+            PageAuthentication.RestoreStoredUser();
 
             try
             {

@@ -90,16 +90,24 @@ namespace FENTARO.StudentApp
             {
                 if (client.CurrentUser == null)
                 {
-                    client.CurrentUser = new MobileServiceUser(Settings.AzureUserId)
-                    {
-                        MobileServiceAuthenticationToken = Settings.AzureAuthToken
-                    };
+                    RestoreStoredUser();
                 }
                 return true;
             }
 
             await new AuthenticationViewModel().Authenticate();
             return client.CurrentUser != null;
+        }
+
+        /// <summary>
+        /// Puts the stored college or social sign-in back on the client.
+        /// </summary>
+        public static void RestoreStoredUser()
+        {
+            AzureService.Instance.Client.CurrentUser = new MobileServiceUser(Settings.AzureUserId)
+            {
+                MobileServiceAuthenticationToken = Settings.AzureAuthToken
+            };
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Phone
                 {
                     if (_work.TryTake(out var a, 20)) { Run(a); idle.Restart(); continue; }
                     if (Volatile.Read(ref _httpInFlight) > 0) idle.Restart();
-                    else if (idle.Elapsed >= quiet && ((Volatile.Read(ref _handlersRunning) == 0 || WaitingForUser()) && !_startTasks.Busy || idle.Elapsed >= TimeSpan.FromSeconds(5)) && _work.Count == 0) break; // what just ended may have posted work
+                    else if (idle.Elapsed >= quiet && _work.Count == 0 && (Settled() || idle.Elapsed >= TimeSpan.FromSeconds(5))) break; // what just ended may have posted work
                 }
             }
             finally { SynchronizationContext.SetSynchronizationContext(old); }
@@ -73,6 +73,8 @@ namespace Phone
         internal void HttpStopped() => Interlocked.Decrement(ref _httpInFlight);
         internal void HandlerStarted() => Interlocked.Increment(ref _handlersRunning);
         internal void HandlerStopped() => Interlocked.Decrement(ref _handlersRunning);
+
+        bool Settled() => (Volatile.Read(ref _handlersRunning) == 0 || WaitingForUser()) && !_startTasks.Busy;
     }
 
     /// <summary>The thread pool, counting the tasks queued to it that have not run yet or are running.</summary>

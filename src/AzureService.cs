@@ -95,8 +95,8 @@ namespace FENTARO.StudentApp
 			};
 
 			var results = await Task.WhenAll(syncTasks).ConfigureAwait(false);
-			// True when at least one sync reported false, so {true, false} gives true.
-			return results.Any(x => !x);
+			// True only when both syncs reported true.
+			return results.All(x => x);
 		}
 
 		public void LogoutAllTables()

@@ -51,9 +51,11 @@ namespace StudentApp.Tests
             session.OpenMenuItem("Module Contacts");
             session.Send("pull");
             var manager = AzureService.Instance.ModuleContactManager;
+            Assert.True(await AzureService.Instance.SyncAllAsync());
 
             CrossConnectivity.Current.IsConnected = false;
             Assert.False(await manager.PullLatestAsync());
+            Assert.False(await AzureService.Instance.SyncAllAsync());
             Assert.DoesNotContain("TOAST:", session.Send("pull"));
             Assert.Contains("- Jamie Mock", session.Send("tap Brand Strategy"));
 

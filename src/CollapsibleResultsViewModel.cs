@@ -400,8 +400,9 @@ namespace FENTARO.StudentApp
             if (!String.IsNullOrEmpty(AssType) && AssType != NullFilter)
             {
                 // An assessment type matches when the code contains an underscore followed by it.
-                // For example, "EX" keeps a code such as "M1_EX2".
-                searchResults.RemoveAll(x => !x.AssessmentCode.Contains("_" + AssType));
+                // For example, "EX" keeps a code such as "M1_EX2". A code with no underscore is its
+                // own type, so it must match whole.
+                searchResults.RemoveAll(x => !x.AssessmentCode.Contains("_" + AssType) && x.AssessmentCode != AssType);
             }
 
             SearchResults.Details = new ObservableCollection<Result>(searchResults);

@@ -233,9 +233,9 @@ namespace FENTARO.StudentApp
             }
             if (YearFilter != null)
             {
-                // Assumes each result has a Year and that YearFilter is a decimal integer, as
-                // written by Year.ToString() in UpdateFilters.
-                filteredResults.RemoveAll(x => !x.Year.Value.Equals(int.Parse(YearFilter)));
+                // Compared as the text UpdateFilters wrote, Year.ToString(), so the empty option
+                // keeps the results that have no Year.
+                filteredResults.RemoveAll(x => x.Year.ToString() != YearFilter);
             }
             if (!string.IsNullOrEmpty(ModuleFilter))
             {
@@ -244,8 +244,8 @@ namespace FENTARO.StudentApp
             if(!string.IsNullOrEmpty(AssessmentTypeFilter))
             {
                 // This is a substring test. Filter "CD_EF" keeps "AB_CD_EF", and filter "X" also
-                // keeps "A_XY".
-                filteredResults.RemoveAll(x => !x.AssessmentCode.Contains("_"+AssessmentTypeFilter));
+                // keeps "A_XY". A code with no underscore is its own type, so it must match whole.
+                filteredResults.RemoveAll(x => !x.AssessmentCode.Contains("_"+AssessmentTypeFilter) && x.AssessmentCode != AssessmentTypeFilter);
             }
             
             FilteredResults = updateQualificationCollection(filteredResults);

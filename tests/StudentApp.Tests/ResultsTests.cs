@@ -138,5 +138,29 @@ namespace StudentApp.Tests
             model.ApplyMultipleFilters("(clear)", null, null, "EXAM");
             Assert.Equal("Q2:M1(M1_EXAM)", Shown(model.FilteredResults));
         }
+
+        [Fact]
+        public void Both_results_view_models_filter_a_result_without_a_year_or_an_underscore_in_its_code()
+        {
+            var results = new List<Result>
+            {
+                new Result { Qualification = "Q1", ModuleCode = "M1", AssessmentCode = "M1_EXAM", Year = 2026, ReadDate = DateTime.Now },
+                new Result { Qualification = "Q1", ModuleCode = "M2", AssessmentCode = "ORAL", ReadDate = DateTime.Now }
+            };
+            var model = new ResultViewModel { AllResults = results };
+            Assert.Equal(new[] { "(clear)", "2026", "" }, model.Years);
+            Assert.Equal(new[] { "(clear)", "EXAM", "ORAL" }, model.AssessmentTypes);
+
+            model.ApplyMultipleFilters(null, null, "", null);
+            Assert.Equal("ORAL", model.FilteredResults.Single().Modules.Single().Results.Single().AssessmentCode);
+            model.ApplyMultipleFilters(null, null, "2026", null);
+            Assert.Equal("M1_EXAM", model.FilteredResults.Single().Modules.Single().Results.Single().AssessmentCode);
+            model.ApplyMultipleFilters(null, null, null, "ORAL");
+            Assert.Equal("ORAL", model.FilteredResults.Single().Modules.Single().Results.Single().AssessmentCode);
+
+            var collapsible = new CollapsibleResultsViewModel(results, "Qualification", new ResultDefaultComparer());
+            collapsible.UpdateSearchResults(null, null, null, "ORAL");
+            Assert.Equal("ORAL", collapsible.SearchResults.Details.Single().AssessmentCode);
+        }
     }
 }

@@ -88,7 +88,8 @@ namespace FENTARO.StudentApp
             get { return _keyPropertyName; }
             set
             {
-                SetField(ref _keyPropertyName, value, "KeyPropertyName");
+                if (SetField(ref _keyPropertyName, value, "KeyPropertyName"))
+                    OnKeyUpdate(this, null);
             }
         }
 
@@ -98,7 +99,8 @@ namespace FENTARO.StudentApp
             get { return _ordering; }
             set
             {
-                SetField(ref _ordering, value, "Ordering");
+                if (SetField(ref _ordering, value, "Ordering"))
+                    OnOrderUpdate(this, null);
             }
         }
 

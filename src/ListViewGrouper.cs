@@ -81,19 +81,19 @@ namespace FENTARO.StudentApp
         // Property on which to group this dataset
         string _keyPropertyName;
         /// <summary>
-        /// Changing KeyPropertyName, Ordering or ExpandByDefault only raises PropertyChanged. The
-        /// regrouping happens on the next Details change.
+        /// Changing KeyPropertyName or Ordering regroups at once. Changing ExpandByDefault only
+        /// raises PropertyChanged; it applies on the next Details change.
         /// </summary>
         public string KeyPropertyName {
             get { return _keyPropertyName; }
-            set { SetField (ref _keyPropertyName, value); }
+            set { if (SetField (ref _keyPropertyName, value)) OnKeyUpdate (this, null); }
         }
 
         // Should we sort the Details list by another column (eg. sorting a Team list by points)
         IComparer<T> _ordering;
         public IComparer<T> Ordering {
             get { return _ordering; }
-            set { SetField (ref _ordering, value); }
+            set { if (SetField (ref _ordering, value)) OnOrderUpdate (this, null); }
         }
 
         bool _expandByDefault;

@@ -62,5 +62,18 @@ namespace StudentApp.Tests
             open.ToggleDisplay("South");
             Assert.Equal("+East: +North: +West:", open.Shown());
         }
+
+        [Fact]
+        public void A_new_key_or_ordering_regroups_at_once()
+        {
+            var rows = new Rows(true) { Ordering = Comparer<Row>.Create((a, b) => string.CompareOrdinal(b.Name, a.Name)) };
+            Assert.Equal("-East:zc -North:n -West:ba", rows.Shown());
+            rows.KeyPropertyName = "Name";
+            Assert.Equal("-a:a -b:b -c:c -n:n -z:z", rows.Shown());
+
+            var grouper = new ListViewGrouper<Row>("Area", null) { Details = new Rows(true).Details };
+            grouper.KeyPropertyName = "Name";
+            Assert.Equal("a b c n z", string.Join(" ", grouper.Display.Select(g => g.Key)));
+        }
     }
 }

@@ -23,6 +23,7 @@ namespace FENTARO.StudentApp
                         });
                 }
             } catch (TaskCanceledException) {
+            } catch (AggregateException e) when (e.InnerException is TaskCanceledException) {
             } catch (AggregateException e) {
                 // when disconnected from a debugger
                 // AggregateExceptions are eat the actual value,

@@ -39,6 +39,9 @@ namespace FENTARO.StudentApp
             this.btnUpgradeWithMyPrirorix.Clicked += BtnUpgradeWithMyPrirorix_Clicked;
             this.btnSettings.Clicked += async (sender, e) => await this.Navigation.PushAsync(new SettingsPage());
             this.btnLogOut.Clicked +=  async (sender, e) => {
+                // Disabled so a second tap cannot start another logout while navigation is in
+                // progress.
+                this.btnLogOut.IsEnabled = false;
                 try
                 {
                     await LogoutUser();
@@ -61,9 +64,6 @@ namespace FENTARO.StudentApp
                     Settings.RegistrationComplete = default(bool);
                 }
 
-                // Disabled so a second tap cannot start another logout while navigation is in
-                // progress.
-                this.btnLogOut.IsEnabled = false;
                 await this.Navigation.PushAsync(new HomePageDetail());
                 // The new page is on top, so Count - 2 is this page; removing it stops Back from
                 // returning to the signed-in screen. This must come after the push.

@@ -69,12 +69,12 @@ namespace FENTARO.StudentApp
         {
             // The args must be SigninEventArgs. Any other type leaves the cast null, and reading
             // PublicMessage then throws.
-            AuthenticationStatus = (((e as SigninEventArgs) as SigninEventArgs).PublicMessage);
+            AuthenticationStatus = (e as SigninEventArgs).PublicMessage;
         }
 
         private void Sim_OnFail(object sender, EventArgs e)
         {
-            Error = (((e as SigninEventArgs) as SigninEventArgs).PublicMessage);
+            Error = (e as SigninEventArgs).PublicMessage;
         }
 
         private void Sim_OnComplete(object sender, EventArgs e)

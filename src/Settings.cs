@@ -60,11 +60,11 @@ namespace FENTARO.StudentApp
     }
 
     /// <summary>
-    /// Reads as 1 until a value has been stored, while the bool flags read as false.
+    /// Reads as MyPrirorix until a value has been stored, while the bool flags read as false.
     /// </summary>
     public static int AuthPreference {
         get {
-            return AppSettings.GetValueOrDefault<int>(_authPreference, 1);
+            return AppSettings.GetValueOrDefault<int>(_authPreference, (int)FENTARO.StudentApp.AuthPreference.MyPrirorix);
         }
         set {
             AppSettings.AddOrUpdateValue<int>(_authPreference, value);
